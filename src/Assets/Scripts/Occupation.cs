@@ -1,0 +1,6 @@
+public enum Occupation
+{
+    Software,
+    Hardware,
+    Janitor
+}
