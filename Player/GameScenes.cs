@@ -52,13 +52,13 @@ static partial class Scenes
         Set(stats, "statsText", Texts(stats.gameObject, "Company", "Date", "Total", "Wallet", "Assets", "WorkSpace", "Employees", "Software", "Hardware", "Janitors", "Sessions"));
         Set(stats, "gameButtons", game);
 
-        string[] manageTabs = { "Hire", "Staff", "WorkSpaces" };
+        string[] manageTabs = { "Hire", "Staff", "WorkSpaces" }, manageMenus = { "Hiring", "Staff", "WorkSpaces" };
         game.buttonManageBar = new Button[manageTabs.Length];
         game.manageMenus = new GameObject[manageTabs.Length];
         for (int i = 0; i < manageTabs.Length; i++)
         {
             game.buttonManageBar[i] = Button(manageTabs[i] + "Tab", game.gameMenus[1], manageTabs[i], game, "ChangeManageMenu", i);
-            game.manageMenus[i] = Obj(manageTabs[i], game.gameMenus[1], false);
+            game.manageMenus[i] = Obj(manageMenus[i], game.gameMenus[1], false);
         }
         HireMenuObjects(game.manageMenus[0], prefabs);
         StaffObjects(game, game.manageMenus[1], prefabs);
@@ -116,7 +116,7 @@ static partial class Scenes
         Button("Resume", panel, "Resume", pause, "CloseMenu");
         Button("Settings", panel, "Settings", pause, "OpenSettings");
         Button("Exit and Save", panel, "Exit and Save", pause, "ExitAndSave");
-        GameObject settings = Obj("Settings", panel, false);
+        GameObject settings = Obj("SettingsPanel", panel, false);
         Settings(settings);
         Button("Back", settings, "Back", pause, "CloseSettings");
         GameObject exit = Obj("ExitScreen", panel, false);

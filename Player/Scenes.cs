@@ -28,14 +28,14 @@ static partial class Scenes
     {
         MainCamera();
         AudioManager audio = Obj("AudioManager").AddComponent<AudioManager>();
-        AudioSource music = Add<AudioSource>("Music", audio.gameObject);
+        AudioSource music = Add<AudioSource>("MusicSource", audio.gameObject);
         music.loop = true;
         Set(audio, "musicSource", music);
-        Set(audio, "sfxSource", Add<AudioSource>("Sfx", audio.gameObject));
+        Set(audio, "sfxSource", Add<AudioSource>("SfxSource", audio.gameObject));
         Set(audio, "menuTrack", Blank("Menu Theme", 120));
         Set(audio, "gameTrack", Blank("Game Theme", 120));
         Set(audio, "buttonSound", Blank("Button", 0.1f));
-        Set(audio, "typeSound", Blank("Type", 0.05f));
+        Set(audio, "typeSound", Blank("Type", 0.15f));
         Fill(audio);
 
         intro intro = Obj("Canvas").AddComponent<intro>();
