@@ -283,7 +283,7 @@ static partial class Scenes
         Set(crypto, "yourWorthSide", worths);
         Set(crypto, "lastChangeSide", changes);
         Set(crypto, "sideButtons", buttons);
-        TMP_InputField units = Field("Units", parent, "", crypto, null, "CheckSellAndBuy");
+        TMP_InputField units = Field("Amount", parent, "", crypto, null, "CheckSellAndBuy");
         Set(crypto, "inputField", units);
         Set(crypto, "inputFieldPlaceholderText", units.placeholder);
         Set(crypto, "buyButton", Button("Buy", parent, "Buy", crypto, "BuyCoins"));
@@ -322,7 +322,7 @@ static partial class Scenes
         Set(stocks, "titlesTopParent", Obj("Ticker", parent));
         Set(stocks, "speed", 150);
         Set(stocks, "logoAnimator", Add<Animator>("Logo", parent));
-        TMP_InputField units = Field("Units", info, "", stocks, null, "CheckSellAndBuy");
+        TMP_InputField units = Field("Amount", info, "", stocks, null, "CheckSellAndBuy");
         Set(stocks, "inputField", units);
         Set(stocks, "inputFieldPlaceholderText", units.placeholder);
         Set(stocks, "buyButton", Button("Buy", info, "Buy", stocks, "BuyUnits"));
