@@ -157,7 +157,7 @@ static partial class Scenes
     {
         ManageEmployeesMenu staff = parent.AddComponent<ManageEmployeesMenu>();
         ManageTabSquare tab = Obj("Employee", prefabs).AddComponent<ManageTabSquare>();
-        tab.manage = Button("Manage", tab.gameObject, "Manage");
+        tab.manage = Button("Open", tab.gameObject, "Manage");
         staff.employeeTabHire = Fill(tab).gameObject;
         staff.employeeTitleText = Text("Title", parent);
         staff.dropdown = SortControls(parent, staff);

@@ -41,7 +41,7 @@ public class Host
         switch (command)
         {
             case "show":
-                return Show(rest == "" ? null : Find(rest));
+                return rest == "" ? Show(null) : With(rest, Show);
             case "where":
                 return With(rest, o => $"{Path(o)}: position {o.transform.localPosition} scale {o.transform.localScale} rotation {o.transform.localRotation.eulerAngles}");
             case "click":

@@ -168,3 +168,51 @@ public class GameTests : System.IDisposable
         play.WaitFor("scene: Game");
     }
 }
+
+public class PauseAndEndTests : System.IDisposable
+{
+    readonly Play play = new Play();
+
+    public PauseAndEndTests() { play.NewCompany(); }
+
+    public void Dispose() { play.Dispose(); }
+
+    [Fact]
+    public void PauseStopsTimeAndExitAndSaveGoesBackToTheMenu()
+    {
+        play.Do("click Start Work", "key Escape");
+        Assert.Contains("Pause/Resume", play.Show());
+        float alpha = play.Get<CanvasGroup>("WorkSession").alpha;
+        play.Do("wait 2");
+        Assert.Equal(alpha, play.Get<CanvasGroup>("WorkSession").alpha);
+        play.Do("click Resume", "wait 2");
+        Assert.DoesNotContain("Pause/Resume", play.Show());
+        Assert.Equal(1, play.Get<CanvasGroup>("WorkSession").alpha);
+
+        play.Do("key Escape", "click Exit and Save");
+        Assert.Contains("Saving your company", play.Show());
+        play.Do("key Escape");
+        Assert.Contains("Exit and Save", play.Show());
+        Assert.Equal(9, play.Game.day);
+        play.WaitFor("scene: Main Menu");
+        Assert.Equal("Menu Theme", play.Get<AudioSource>("MusicSource").clip.name);
+        play.Do("wait 3", "click Load Save", "click Save1/Load");
+        play.WaitFor("scene: Game");
+        Assert.Equal(9, play.Game.day);
+    }
+
+    [Fact]
+    public void MoneyBelowZeroEndsTheGameAndDeletesTheSave()
+    {
+        string save = System.IO.Path.Combine(play.dataPath, "Saves", "Save1.inc");
+        Assert.True(System.IO.File.Exists(save));
+        play.Game.money = -1;
+        play.Do("click End Day", "wait 1.2");
+        Assert.Contains("scene: EndGame", play.Show());
+        Assert.False(System.IO.File.Exists(save));
+        Assert.Equal(0, SaveManager.saveInstance.GetCurrentSave());
+        play.Do("wait 2", "click Go to Menu", "wait 1.1");
+        Assert.Contains("scene: Main Menu", play.Show());
+        Assert.Equal("Menu Theme", play.Get<AudioSource>("MusicSource").clip.name);
+    }
+}
