@@ -283,12 +283,18 @@ static partial class Scenes
         Set(crypto, "yourWorthSide", worths);
         Set(crypto, "lastChangeSide", changes);
         Set(crypto, "sideButtons", buttons);
-        TMP_InputField units = Field("Amount", parent, "", crypto, null, "CheckSellAndBuy");
-        Set(crypto, "inputField", units);
-        Set(crypto, "inputFieldPlaceholderText", units.placeholder);
-        Set(crypto, "buyButton", Button("Buy", parent, "Buy", crypto, "BuyCoins"));
-        Set(crypto, "sellButton", Button("Sell", parent, "Sell", crypto, "SellCoins"));
+        TradeControls(parent, crypto, "BuyCoins", "SellCoins");
         Fill(crypto);
+    }
+
+    // The amount field and the buy and sell buttons of the crypto and stock panels.
+    static void TradeControls(GameObject parent, Component manager, string buy, string sell)
+    {
+        TMP_InputField amount = Field("Amount", parent, "", manager, null, "CheckSellAndBuy");
+        Set(manager, "inputField", amount);
+        Set(manager, "inputFieldPlaceholderText", amount.placeholder);
+        Set(manager, "buyButton", Button("Buy", parent, "Buy", manager, buy));
+        Set(manager, "sellButton", Button("Sell", parent, "Sell", manager, sell));
     }
 
     static void StockObjects(GameObject parent, GameObject prefabs)
@@ -322,11 +328,7 @@ static partial class Scenes
         Set(stocks, "titlesTopParent", Obj("Ticker", parent));
         Set(stocks, "speed", 150);
         Set(stocks, "logoAnimator", Add<Animator>("Logo", parent));
-        TMP_InputField units = Field("Amount", info, "", stocks, null, "CheckSellAndBuy");
-        Set(stocks, "inputField", units);
-        Set(stocks, "inputFieldPlaceholderText", units.placeholder);
-        Set(stocks, "buyButton", Button("Buy", info, "Buy", stocks, "BuyUnits"));
-        Set(stocks, "sellButton", Button("Sell", info, "Sell", stocks, "SellUnits"));
+        TradeControls(info, stocks, "BuyUnits", "SellUnits");
         Fill(stocks);
     }
 

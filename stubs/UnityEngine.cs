@@ -421,7 +421,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
     }
 
     public class Mesh : Object
@@ -480,7 +479,6 @@ namespace UnityEngine
         public bool isPlaying => playingUntil > Engine.realTime;
 
         public void Play() { playingUntil = loop ? float.MaxValue : Engine.realTime + clip.length; }
-        public void Stop() { playingUntil = -1; }
         public void PlayOneShot(AudioClip oneShot) { playingUntil = Math.Max(playingUntil, Engine.realTime + oneShot.length); }
     }
 }

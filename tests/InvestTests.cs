@@ -62,7 +62,7 @@ public class InvestTests : System.IDisposable
         {
             play.Do($"click Invest/{panel}", "wait 1");
             Assert.Equal(1, play.Get<CanvasGroup>(panel + "Panel").alpha);
-            Assert.Single(play.Show("Invest").Split('\n').Where(l => l.Contains("Panel/Close")));
+            Assert.Single(play.Show("Invest").Split('\n'), l => l.Contains("Panel/Close"));
             play.Do($"click {panel}Panel/Close", "wait 1");
             Assert.DoesNotContain(panel + "Panel", play.Show());
         }
