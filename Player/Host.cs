@@ -31,7 +31,7 @@ public class Host
             return "";
         string rest = words.Length > 1 ? words[1] : "";
         string output = Command(words[0], rest);
-        if (words[0] != "wait" && words[0] != "show" && words[0] != "where")
+        if (words[0] != "wait")
             Engine.Frame(FrameTime);
         return output;
     }

@@ -194,10 +194,7 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            bool wasLoading = loading;
-            loading = true;
             GameObject copy = Copy(source, parent, map);
-            loading = wasLoading;
             copy.name = source.name + "(Clone)";
             if (position.HasValue)
                 copy.transform.localPosition = position.Value;
