@@ -27,7 +27,8 @@ static partial class Scenes
     static void Game()
     {
         MainCamera();
-        Manager();
+        Inspector data = Data();
+        Manager(data);
         GameObject prefabs = Obj("Prefabs", null, false);
         GameButtons game = Obj("Canvas").AddComponent<GameButtons>();
 
@@ -62,8 +63,8 @@ static partial class Scenes
         }
         HireMenuObjects(game.manageMenus[0], prefabs);
         StaffObjects(game, game.manageMenus[1], prefabs);
-        WorkSpaceObjects(game, game.manageMenus[2]);
-        InvestObjects(game.gameMenus[2], prefabs);
+        WorkSpaceObjects(game, game.manageMenus[2], data.WorkSpaces);
+        InvestObjects(game.gameMenus[2], prefabs, data);
         GambleObjects(game.gameMenus[3]);
 
         Image fade = Add<Image>("Fade", game.gameObject);
@@ -191,10 +192,10 @@ static partial class Scenes
         Button("No", info.firePanel, "No", info, "CloseFireMenu");
     }
 
-    static void WorkSpaceObjects(GameButtons game, GameObject parent)
+    static void WorkSpaceObjects(GameButtons game, GameObject parent, WorkSpaceSO[] workSpaces)
     {
         WorkSpaceMenu spaces = parent.AddComponent<WorkSpaceMenu>();
-        spaces.workSpaces = Data().WorkSpaces;
+        spaces.workSpaces = workSpaces;
         spaces.gameButtons = game;
         spaces.title = Text("Name", parent).gameObject;
         spaces.description = Text("Description", parent).gameObject;
@@ -219,7 +220,7 @@ static partial class Scenes
         Button("Cancel", spaces.confirmPanel2, "Cancel", spaces, "CloseConfirm");
     }
 
-    static void InvestObjects(GameObject parent, GameObject prefabs)
+    static void InvestObjects(GameObject parent, GameObject prefabs, Inspector data)
     {
         InvestManager invest = parent.AddComponent<InvestManager>();
         string[] names = { "Bank", "Crypto", "Stocks" };
@@ -232,8 +233,8 @@ static partial class Scenes
         }
         Set(invest, "panels", panels);
         BankObjects(panels[0]);
-        CryptoObjects(panels[1]);
-        StockObjects(panels[2], prefabs);
+        CryptoObjects(panels[1], data.coins);
+        StockObjects(panels[2], prefabs, data.companies);
     }
 
     static void BankObjects(GameObject parent)
@@ -261,14 +262,13 @@ static partial class Scenes
         Fill(bank);
     }
 
-    static void CryptoObjects(GameObject parent)
+    static void CryptoObjects(GameObject parent, CryptoCoin[] coins)
     {
         CryptoManager crypto = parent.AddComponent<CryptoManager>();
         GameObject selection = Obj("Coins", parent);
         selection.AddComponent<VerticalLayoutGroup>();
         ((RectTransform)selection.transform).sizeDelta = new Vector2(400, 900);
         Set(crypto, "coinSelection", selection);
-        CryptoCoin[] coins = Data().coins;
         TMP_Text[] prices = new TMP_Text[4], worths = new TMP_Text[4], changes = new TMP_Text[4];
         Button[] buttons = new Button[4];
         for (int i = 0; i < 4; i++)
@@ -297,11 +297,10 @@ static partial class Scenes
         Set(manager, "sellButton", Button("Sell", parent, "Sell", manager, sell));
     }
 
-    static void StockObjects(GameObject parent, GameObject prefabs)
+    static void StockObjects(GameObject parent, GameObject prefabs, StockCompany[] companies)
     {
         StockManager stocks = parent.AddComponent<StockManager>();
         ((RectTransform)parent.transform).sizeDelta = new Vector2(1920, 1000);
-        StockCompany[] companies = Data().companies;
         int count = companies.Length;
         GameObject side = Obj("Companies", parent);
         TMP_Text[] titles = new TMP_Text[count], shorts = new TMP_Text[count], prices = new TMP_Text[count];

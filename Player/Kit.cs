@@ -135,13 +135,11 @@ static class Kit
         camera.AddComponent<SetCamera>();
     }
 
-    public static GameManager Manager()
+    public static void Manager(Inspector data)
     {
         GameManager manager = Obj("GameManager").AddComponent<GameManager>();
-        Inspector data = Data();
         manager.WorkSpaces = data.WorkSpaces;
         manager.coins = data.coins;
         manager.companies = data.companies;
-        return manager;
     }
 }

@@ -137,7 +137,8 @@ static partial class Scenes
     static void NewGame()
     {
         MainCamera();
-        Manager();
+        Inspector data = Data();
+        Manager(data);
         PrologueMenu prologue = Obj("Canvas").AddComponent<PrologueMenu>();
         GameObject story = Panel("Prologue", prologue.gameObject);
         GameObject nameMenu = Panel("NameMenu", prologue.gameObject, false);
@@ -150,7 +151,7 @@ static partial class Scenes
         Button start = Button("Start", nameMenu, "Start", prologue, "StartGame");
         GameObject creating = Panel("Creating", prologue.gameObject, false);
         Text("Text", creating, "Registering your company...");
-        Set(prologue, "prompts", Data().prompts);
+        Set(prologue, "prompts", data.prompts);
         Set(prologue, "mainText", main);
         Set(prologue, "continueText", next);
         Set(prologue, "offset", 10);
@@ -169,7 +170,7 @@ static partial class Scenes
     static void LoadGame()
     {
         MainCamera();
-        Manager();
+        Manager(Data());
         LoadMenu load = Obj("Canvas").AddComponent<LoadMenu>();
         GameObject loading = Panel("Loading", load.gameObject, true, 0);
         Text("Text", loading, "Loading your company");

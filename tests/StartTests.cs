@@ -227,7 +227,6 @@ public class StartTests : System.IDisposable
         Assert.Contains("\"Stats\" {Underline}", play.Show("MenuBar"));
         play.Do("leave StatsTab");
         Assert.DoesNotContain("Underline", play.Show("StatsTab"));
-        SaveManager.saveInstance.SaveGame();
         play.Do("key Escape", "click Exit and Save");
         string turns = "";
         for (int i = 0; i < 4; i++)
