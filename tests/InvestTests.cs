@@ -99,6 +99,8 @@ public class InvestTests : System.IDisposable
         play.Game.money = 900;
         play.Do("click BankPanel/Close", "wait 1", "click Invest/Bank", "click Result/Back", "click Main/Deposit");
         Assert.Contains("Deposit/Amount: [input, disabled]", play.Show("Deposit"));
+        play.Do("click Deposit/Back", "click Main/Withdraw", "type Withdraw/Amount 500", "click Withdraw/Confirm", "click Result/Back", "click Main/Deposit");
+        Assert.Contains("Deposit/Amount: [input]", play.Show("Deposit"));
     }
 
     [Fact]

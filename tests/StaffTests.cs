@@ -19,6 +19,14 @@ public class StaffTests : System.IDisposable
     [Fact]
     public void EventsShowQuitsUpgradesBillsAndRevenueThenReturn()
     {
+        play.Game.Employees.Add(Janitor("Cy Fox", 1, 700, daysTillLeave: 1));
+        play.Game.daySincePaycheck = 2;
+        play.Do("click End Day", "wait 1.2");
+        Assert.Contains("Cy Fox", play.Show("Quit"));
+        Assert.Equal(10000, play.Game.money);
+        play.Do("click Quit/Next", "wait 1");
+        Assert.Contains("scene: Game", play.Show());
+
         Employee quitter = Janitor("Ava Cook", 1, 700, daysTillLeave: 1);
         Employee riser = Janitor("Ben Lee", 2, 1000, daysTillUpgrade: 1);
         play.Game.Employees.AddRange(new[] { quitter, riser });

@@ -213,6 +213,8 @@ public class StartTests : System.IDisposable
         Assert.True(mixer.GetFloat("LowPassCutoff", out cutoff) && cutoff == 5000);
         play.Do("key Escape", "click Exit and Save");
         Assert.Equal("Menu Theme", music.clip.name);
+        play.WaitFor("scene: Main Menu");
+        Assert.True(mixer.GetFloat("LowPassCutoff", out cutoff) && cutoff == 5000);
     }
 
     [Fact]

@@ -49,6 +49,7 @@ public class AudioManager : MonoBehaviour
         {
             musicSource.clip = menuTrack;
         }
+        ChangeLowPass(5000);
         musicSource.Play();
     }
 

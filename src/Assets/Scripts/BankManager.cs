@@ -71,6 +71,7 @@ public class BankManager : MonoBehaviour
 
         if (GameManager.gameInstance.money >= 1050)
         {
+            depositField.interactable = true;
             if (GameManager.gameInstance.money >= 47619)
             {
                 depositFieldPlaceholderText.text = "Can Deposit / 5% fee" + "\n(MAX 50k)- fee incl.";

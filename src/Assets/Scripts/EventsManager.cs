@@ -45,8 +45,11 @@ public class EventsManager : MonoBehaviour
         employeesQuit = GameManager.gameInstance.GetQuitEmployees();
         employeesUpgraded = GameManager.gameInstance.GetUpgradeEmployees();
 
-        UpdateBillTextAndMoney();
-        UpdateRevenueTextAndMoney();
+        if (eventsPayBill)
+        {
+            UpdateBillTextAndMoney();
+            UpdateRevenueTextAndMoney();
+        }
 
         foreach (Employee empl in employeesQuit)
         {
