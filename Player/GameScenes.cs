@@ -111,7 +111,7 @@ static partial class Scenes
 
     static GameObject PauseObjects(GameButtons game)
     {
-        GameObject panel = Obj("Pause", game.gameObject, false);
+        GameObject panel = Cover(Obj("Pause", game.gameObject, false));
         PauseMenu pause = game.pauseMenu = panel.AddComponent<PauseMenu>();
         Text("Title", panel, "Paused");
         Button("Resume", panel, "Resume", pause, "CloseMenu");
@@ -140,12 +140,12 @@ static partial class Scenes
         hire.employeeTabHire = Fill(tab).gameObject;
         hire.dropdown = SortControls(parent, hire);
         hire.contentTab = Obj("Content", parent);
-        hire.confirmMenu = Obj("HireConfirm", parent, false);
+        hire.confirmMenu = Cover(Obj("HireConfirm", parent, false));
         hire.confirmPrompt = Obj("Prompt", hire.confirmMenu);
         hire.confirmTitle = Text("Title", hire.confirmPrompt);
         hire.hireConfirm = Button("Yes", hire.confirmPrompt, "Yes");
         hire.declineConfirm = Button("No", hire.confirmPrompt, "No", hire, "DeclineHire");
-        hire.HireInfoPanel = Panel("HireInfo", parent, false);
+        hire.HireInfoPanel = Cover(Panel("HireInfo", parent, false));
         hire.HireInfoPrompt = Obj("Prompt", hire.HireInfoPanel);
         hire.HireInfoName = Text("Name", hire.HireInfoPrompt).gameObject;
         hire.HireInfoOccupation = Text("Occupation", hire.HireInfoPrompt).gameObject;
@@ -171,7 +171,7 @@ static partial class Scenes
         ManageInfoPanels info = Obj("ManageInfo", game.gameObject).AddComponent<ManageInfoPanels>();
         info.manageEmployeesMenu = staff;
         info.gameButtons = game;
-        info.managePanelBackground = Panel("Background", info.gameObject);
+        info.managePanelBackground = Cover(Panel("Background", info.gameObject));
         info.managePanel = Obj("Panel", info.gameObject);
         info.mainNameText = Text("Name", info.managePanel);
         info.mainOccupationText = Text("Occupation", info.managePanel);
@@ -181,12 +181,12 @@ static partial class Scenes
         info.raiseButtonMain = Button("Raise", info.managePanel, "Raise", info, "OpenRaiseMenu");
         Button("Fire", info.managePanel, "Fire", info, "OpenFireMenu");
         Button("Close", info.managePanel, "Close", info, "CloseManagePanel");
-        info.raisePanel = Obj("RaisePanel", info.gameObject);
+        info.raisePanel = Cover(Obj("RaisePanel", info.gameObject));
         info.raiseTitle = Text("Title", info.raisePanel);
         info.raiseContent = Text("Content", info.raisePanel);
         info.raiseButton = Button("Yes", info.raisePanel, "Yes");
         Button("No", info.raisePanel, "No", info, "CloseRaiseMenu");
-        info.firePanel = Obj("FirePanel", info.gameObject);
+        info.firePanel = Cover(Obj("FirePanel", info.gameObject));
         info.fireTitle = Text("Title", info.firePanel);
         info.fireButton = Button("Yes", info.firePanel, "Yes");
         Button("No", info.firePanel, "No", info, "CloseFireMenu");
@@ -208,7 +208,7 @@ static partial class Scenes
             On(button.onClick, spaces, "ChangeSpace");
         }
         spaces.confirmEmpty = Obj("Confirm", parent, false);
-        spaces.confirmPanelBackground = Panel("Background", spaces.confirmEmpty);
+        spaces.confirmPanelBackground = Cover(Panel("Background", spaces.confirmEmpty));
         spaces.confirmPanel = Obj("Panel", spaces.confirmEmpty);
         Text("Text", spaces.confirmPanel, "Buy this workspace? The day ends when you move.");
         spaces.button1Text = Button("Confirm", spaces.confirmPanel, "", spaces, "ActivateConfirm2").GetComponentInChildren<TMP_Text>();
@@ -373,13 +373,13 @@ static partial class Scenes
             Set(events, field, Text(field.Replace("BillsText", ""), bills));
         foreach (string field in new[] { "employeeRevPayText", "cleanPayText", "balancePayText", "totalPayText", "finalPayText" })
             Set(events, field, Text(field.Replace("PayText", ""), pay));
-        GameObject billsImage = Panel("BillsImage", bills);
+        Button("Next", bills, "Next", events, "AnimateOutro", 0);
+        Button("Next", pay, "Next", events, "AnimateOutro", 1);
+        GameObject billsImage = Cover(Panel("BillsImage", bills));
         Text("Text", billsImage, "Bills");
-        GameObject payImage = Panel("RevenueImage", pay);
+        GameObject payImage = Cover(Panel("RevenueImage", pay));
         Text("Text", payImage, "Revenue");
         Set(events, "imageBills", billsImage);
         Set(events, "imagePay", payImage);
-        Button("Next", bills, "Next", events, "AnimateOutro", 0);
-        Button("Next", pay, "Next", events, "AnimateOutro", 1);
     }
 }

@@ -30,6 +30,7 @@ public class Host
         if (words.Length == 0)
             return "";
         string rest = words.Length > 1 ? words[1] : "";
+        Engine.StartPending();
         string output = Command(words[0], rest);
         if (words[0] != "wait")
             Engine.Frame(FrameTime);
@@ -50,6 +51,8 @@ public class Host
                     Button button = o.GetComponent<Button>();
                     if (button == null || !button.interactable)
                         return $"{rest} can't be clicked";
+                    if (Cover(o) is GameObject cover)
+                        return $"{rest} can't be clicked: {Path(cover)} blocks the pointer";
                     Engine.PressKey(KeyCode.Mouse0);
                     button.onClick.Invoke();
                     return "";
@@ -80,15 +83,22 @@ public class Host
                     EventTrigger trigger = o.GetComponent<EventTrigger>();
                     if (trigger == null || !trigger.enabled)
                         return $"{rest} does not react to the mouse";
+                    if (command == "hover" && Cover(o) is GameObject cover)
+                        return $"{rest} can't be reached: {Path(cover)} blocks the pointer";
                     (command == "hover" ? trigger.pointerEnter : trigger.pointerExit).Invoke();
                     return "";
                 });
             case "mouse":
-                float[] xy = rest.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                float[] xy = Numbers(rest);
+                if (xy == null || xy.Length != 2)
+                    return $"mouse needs X and Y, not {rest}";
                 Engine.MoveMouse(new Vector3(xy[0], xy[1]));
                 return "";
             case "wait":
-                int frames = (int)Math.Round(float.Parse(rest, CultureInfo.InvariantCulture) / FrameTime);
+                float[] seconds = Numbers(rest);
+                if (seconds == null || seconds.Length != 1)
+                    return $"wait needs seconds, not {rest}";
+                int frames = (int)Math.Round(seconds[0] / FrameTime);
                 for (int i = 0; i < frames && !Quit; i++)
                     Engine.Frame(FrameTime);
                 return "";
@@ -102,15 +112,56 @@ public class Host
 
     static string SetValue(GameObject o, string value)
     {
+        float[] number = Numbers(value);
         if (o.GetComponent<Toggle>() is Toggle toggle)
             toggle.isOn = value == "on" || value == "true";
+        else if (o.GetComponent<Selectable>() != null && (number == null || number.Length != 1))
+            return $"{o.name} needs a number, not {value}";
         else if (o.GetComponent<Slider>() is Slider slider)
-            slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+            slider.value = number[0];
         else if (o.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
-            dropdown.value = int.Parse(value);
+            dropdown.value = (int)number[0];
         else
             return $"{o.name} has no value to set";
         return "";
+    }
+
+    // The numbers a command is given, or null if one of them isn't a number.
+    static float[] Numbers(string text)
+    {
+        string[] words = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        float[] numbers = new float[words.Length];
+        for (int i = 0; i < words.Length; i++)
+            if (!float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i]))
+                return null;
+        return numbers;
+    }
+
+    // What stops the pointer reaching an object: a CanvasGroup on it or above that blocks no raycasts,
+    // or an active raycast Image drawn after it that is not one of its parents or a control's own.
+    static GameObject Cover(GameObject o)
+    {
+        if (Blocker(o) is GameObject group)
+            return group;
+        List<GameObject> drawn = Engine.ActiveObjects().ToList();
+        return drawn.Skip(drawn.IndexOf(o) + 1).FirstOrDefault(c => c.GetComponent<Image>() is Image image && image.isActiveAndEnabled && image.raycastTarget
+            && c.GetComponent<Selectable>() == null && Blocker(c) == null && !Above(c, o));
+    }
+
+    static bool Above(GameObject parent, GameObject o)
+    {
+        for (Transform t = o.transform.parent; t != null; t = t.parent)
+            if (t == parent.transform)
+                return true;
+        return false;
+    }
+
+    static GameObject Blocker(GameObject o)
+    {
+        for (Transform t = o.transform; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() is CanvasGroup group && !group.blocksRaycasts)
+                return t.gameObject;
+        return null;
     }
 
     string With(string name, Func<GameObject, string> action)

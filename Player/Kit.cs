@@ -51,6 +51,13 @@ static class Kit
         return panel;
     }
 
+    // A panel that covers the screen when open: its Image stops the pointer reaching what is drawn before it.
+    public static GameObject Cover(GameObject panel)
+    {
+        panel.AddComponent<Image>();
+        return panel;
+    }
+
     public static TMP_Text Text(string name, GameObject parent, string text = "")
     {
         TMP_Text label = Add<TMP_Text>(name, parent);

@@ -41,6 +41,7 @@ static partial class Scenes
         intro intro = Obj("Canvas").AddComponent<intro>();
         intro.logo = Panel("Logo", intro.gameObject, true, 0).GetComponent<CanvasGroup>();
         intro.logo.gameObject.AddComponent<Image>();
+        Text("Label", intro.logo.gameObject, "[logo]");
         intro.text = Panel("Text", intro.gameObject, true, 0).GetComponent<CanvasGroup>();
         Text("Label", intro.text.gameObject, "A company tycoon");
         intro.cameraGame = Camera.main;
@@ -104,8 +105,8 @@ static partial class Scenes
         Set(seal, "sealMaterial", new Material { name = "Seal" });
         Button("Back", menu.aboutMenu, "Back", menu, "GoToMenu", "MainMenu");
 
-        menu.panel = Panel("Fade", menu.gameObject, false, 0);
-        menu.confirmPanel = Panel("Confirm", menu.gameObject, false);
+        menu.panel = Cover(Panel("Fade", menu.gameObject, false, 0));
+        menu.confirmPanel = Cover(Panel("Confirm", menu.gameObject, false));
         menu.textConfirm = new[] { Text("Title", menu.confirmPanel), Text("Message", menu.confirmPanel) };
         menu.confirmButton = Button("Yes", menu.confirmPanel, "Yes");
         Button("No", menu.confirmPanel, "No", menu, "CloseConfirm");
@@ -155,7 +156,7 @@ static partial class Scenes
         Set(prologue, "mainText", main);
         Set(prologue, "continueText", next);
         Set(prologue, "offset", 10);
-        Set(prologue, "menus", new[] { story, nameMenu, creating, Panel("Fade", prologue.gameObject, false, 0) });
+        Set(prologue, "menus", new[] { story, nameMenu, creating, Cover(Panel("Fade", prologue.gameObject, false, 0)) });
         Set(prologue, "inputField", name);
         Set(prologue, "button", start);
     }
@@ -197,6 +198,6 @@ static partial class Scenes
         Text("Title", end.gameObject, "Game Over");
         Text("Text", end.gameObject, "Your company ran out of money and went bankrupt.");
         Button("Go to Menu", end.gameObject, "Go to Menu", end, "GoToMenu");
-        Set(end, "panel", Panel("Fade", end.gameObject).GetComponent<CanvasGroup>());
+        Set(end, "panel", Cover(Panel("Fade", end.gameObject)).GetComponent<CanvasGroup>());
     }
 }

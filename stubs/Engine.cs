@@ -51,14 +51,7 @@ namespace UnityEngine
             realTime += seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            foreach (MonoBehaviour behaviour in behaviours.ToList())
-            {
-                if (!behaviour.started && !behaviour.destroyed && behaviour.isActiveAndEnabled)
-                {
-                    behaviour.started = true;
-                    Send(behaviour, "Start");
-                }
-            }
+            StartPending();
             foreach (MonoBehaviour behaviour in behaviours.ToList())
                 if (behaviour.started && !behaviour.destroyed && behaviour.isActiveAndEnabled)
                     Send(behaviour, "Update");
@@ -69,6 +62,19 @@ namespace UnityEngine
             toDestroy.Clear();
             if (pendingScene != null)
                 Load(pendingScene);
+        }
+
+        // Start for every active script that has not started yet: before a frame's input and its Updates.
+        public static void StartPending()
+        {
+            foreach (MonoBehaviour behaviour in behaviours.ToList())
+            {
+                if (!behaviour.started && !behaviour.destroyed && behaviour.isActiveAndEnabled)
+                {
+                    behaviour.started = true;
+                    Send(behaviour, "Start");
+                }
+            }
         }
 
         public static void PressKey(KeyCode key) { Input.keysDown.Add(key); }

@@ -84,6 +84,7 @@ namespace TMPro
             get { return current; }
             set
             {
+                value = System.Math.Max(0, System.Math.Min(value, options.Count - 1));
                 if (value == current)
                     return;
                 current = value;

@@ -15,7 +15,7 @@ public class GameTests : System.IDisposable
 
     void EndDay()
     {
-        play.Do("click End Day", "wait 1.2");
+        play.Do("wait 1.5", "click End Day", "wait 1.2");
     }
 
     [Fact]
@@ -176,6 +176,17 @@ public class PauseAndEndTests : System.IDisposable
     public PauseAndEndTests() { play.NewCompany(); }
 
     public void Dispose() { play.Dispose(); }
+
+    [Fact]
+    public void WhatCoversTheScreenStopsTheClick()
+    {
+        play.Do("key Escape");
+        Assert.Contains("End Day can't be clicked", play.Do("click End Day"));
+        play.Do("key Escape", "click End Day", "wait 0.5");
+        Assert.Contains("End Day can't be clicked", play.Do("click End Day"));
+        play.Do("wait 1");
+        Assert.Equal((9, "scene: Game"), (play.Game.day, play.Show().Split('\n')[0]));
+    }
 
     [Fact]
     public void PauseStopsTimeAndExitAndSaveGoesBackToTheMenu()

@@ -35,7 +35,7 @@ public class InvestTests : System.IDisposable
         play.Do("click Panel2/Confirm", "wait 1.2");
         Assert.Equal((1, 30000L - 21200), (play.Game.currentSpaceIndex, play.Game.money));
         Assert.Equal(9, play.Game.day);
-        play.Do("wait 1", "click ManageTab", "click WorkSpacesTab", "click WorkSpaces/Previous", "wait 4");
+        play.Do("wait 1.5", "click ManageTab", "click WorkSpacesTab", "click WorkSpaces/Previous", "wait 4");
         Assert.Contains("Buy: [button, disabled] \"Not Available\"", play.Show("WorkSpaces"));
     }
 

@@ -24,7 +24,7 @@ public class StaffTests : System.IDisposable
         play.Do("click End Day", "wait 1.2");
         Assert.Contains("Cy Fox", play.Show("Quit"));
         Assert.Equal(10000, play.Game.money);
-        play.Do("click Quit/Next", "wait 1");
+        play.Do("click Quit/Next", "wait 2");
         Assert.Contains("scene: Game", play.Show());
 
         Employee quitter = Janitor("Ava Cook", 1, 700, daysTillLeave: 1);
@@ -39,11 +39,11 @@ public class StaffTests : System.IDisposable
         Assert.Contains("Ben Lee", play.Show("Upgrade"));
         Assert.Contains(">2 -> <", play.Show("Upgrade"));
         Assert.Equal(3, riser.level);
-        play.Do("click Upgrade/Next", "wait 3");
+        play.Do("click Upgrade/Next", "wait 3.5");
         string bills = play.Show("Bills");
         foreach (string line in new[] { "Total Salaries - 1.70 K", "Total Rent - 500", "Total Electricity Cost - 100", "Total Bills - 2.30 K", "Final Balance - 7.70 K" })
             Assert.Contains(line, bills);
-        play.Do("click Bills/Next", "wait 1");
+        play.Do("click Bills/Next", "wait 4.5");
         string revenue = play.Show("Revenue");
         foreach (string line in new[] { "Total Employee Revenue - 0", "Cleanliness Multiplier - 1", "Imbalance Multiplier - 0", "Total Revenue - 0", "Final Balance - 7.70 K" })
             Assert.Contains(line, revenue);

@@ -207,7 +207,7 @@ public class StartTests : System.IDisposable
         Assert.True(play.Get<AudioSource>("SfxSource").isPlaying);
         play.Do("wait 1");
         Assert.False(play.Get<AudioSource>("SfxSource").isPlaying);
-        play.Do("click End Day");
+        play.Do("click HireInfo/Prompt/Close", "click End Day");
         Assert.True(mixer.GetFloat("LowPassCutoff", out cutoff) && cutoff == 400);
         play.Do("wait 4");
         Assert.True(mixer.GetFloat("LowPassCutoff", out cutoff) && cutoff == 5000);
@@ -215,6 +215,13 @@ public class StartTests : System.IDisposable
         Assert.Equal("Menu Theme", music.clip.name);
         play.WaitFor("scene: Main Menu");
         Assert.True(mixer.GetFloat("LowPassCutoff", out cutoff) && cutoff == 5000);
+    }
+
+    [Fact]
+    public void ScriptsStartBeforeTheFirstInputOfTheirScene()
+    {
+        play.Do("wait 10.48", "hover New Save");
+        Assert.Contains("\"> New Save\"", play.Show("Main"));
     }
 
     [Fact]
