@@ -112,17 +112,19 @@ public class Host
 
     static string SetValue(GameObject o, string value)
     {
+        Slider slider = o.GetComponent<Slider>();
+        TMP_Dropdown dropdown = o.GetComponent<TMP_Dropdown>();
         float[] number = Numbers(value);
         if (o.GetComponent<Toggle>() is Toggle toggle)
             toggle.isOn = value == "on" || value == "true";
-        else if (o.GetComponent<Selectable>() != null && (number == null || number.Length != 1))
-            return $"{o.name} needs a number, not {value}";
-        else if (o.GetComponent<Slider>() is Slider slider)
-            slider.value = number[0];
-        else if (o.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
-            dropdown.value = (int)number[0];
-        else
+        else if (slider == null && dropdown == null)
             return $"{o.name} has no value to set";
+        else if (number == null || number.Length != 1)
+            return $"{o.name} needs a number, not {value}";
+        else if (slider != null)
+            slider.value = number[0];
+        else
+            dropdown.value = (int)number[0];
         return "";
     }
 
