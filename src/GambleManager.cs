@@ -185,21 +185,21 @@ public class GambleManager : MonoBehaviour
                 rarityResultText.text = "Common";
                 rarityResultText.color = new Color(0.3f, 1f, 0.9f);
                 timesBetResultText.text = "x1.2";
-                outcomeResultText.text =  "+" + FormatMoneyString(Mathf.RoundToInt(bet * 1.2f - bet));
+                outcomeResultText.text =  "+" + FormatMoneyString((long)System.Math.Round(bet * 1.2m - bet));
 
                 betAgainResultText.text = "bet again sum (" + FormatMoneyString(bet) + ")";
 
-                GameManager.gameInstance.AddMoney(Mathf.RoundToInt(bet * 1.2f - bet));
+                GameManager.gameInstance.AddMoney((long)System.Math.Round(bet * 1.2m - bet));
                 break;
             case 3:
                 rarityResultText.text = "Rare";
                 rarityResultText.color = new Color(0f, 0.4f, 1f);
                 timesBetResultText.text = "x1.5";
-                outcomeResultText.text = "+" + FormatMoneyString(Mathf.RoundToInt(bet * 1.5f - bet));
+                outcomeResultText.text = "+" + FormatMoneyString((long)System.Math.Round(bet * 1.5m - bet));
 
                 betAgainResultText.text = "bet again sum (" + FormatMoneyString(bet) + ")";
 
-                GameManager.gameInstance.AddMoney(Mathf.RoundToInt(bet * 1.5f - bet));
+                GameManager.gameInstance.AddMoney((long)System.Math.Round(bet * 1.5m - bet));
                 break;
             case 4:
                 rarityResultText.text = "Super Rare";

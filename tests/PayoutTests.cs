@@ -36,5 +36,12 @@ public class PayoutTests : System.IDisposable
             Assert.Equal(before + change, play.Game.money);
             Assert.Equal(rarity, play.Get<TMPro.TMP_Text>("Rarity").text);
         }
+
+        // Common and Rare wins on a bet past the int range are paid in full.
+        long start = play.Game.money;
+        gamble.SetResult(2, 20000000000);
+        Assert.Equal("+4.00 B", play.Get<TMPro.TMP_Text>("Outcome").text);
+        gamble.SetResult(3, 20000000000);
+        Assert.Equal(start + 14000000000, play.Game.money);
     }
 }
