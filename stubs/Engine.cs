@@ -41,7 +41,7 @@ namespace UnityEngine
             Time.time = Time.deltaTime = realTime = 0;
             Time.timeScale = 1;
             quitRequested = false;
-            Application.dataPath = dataPath;
+            Application.persistentDataPath = dataPath;
             Screen.Reset();
             Load(firstScene);
         }

@@ -339,7 +339,7 @@ namespace UnityEngine
         }
     }
 
-    // Kept in PlayerPrefs.json in Application.dataPath, so settings survive a restart.
+    // Kept in PlayerPrefs.json in Application.persistentDataPath, so settings survive a restart.
     public static class PlayerPrefs
     {
         class Prefs { public Dictionary<string, int> ints = new Dictionary<string, int>(); public Dictionary<string, float> floats = new Dictionary<string, float>(); }
@@ -347,7 +347,7 @@ namespace UnityEngine
         static Prefs prefs;
         static string loadedFrom;
 
-        static string FilePath => Path.Combine(Application.dataPath, "PlayerPrefs.json");
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
         static Prefs Load()
         {
@@ -361,7 +361,7 @@ namespace UnityEngine
 
         static void Save()
         {
-            Directory.CreateDirectory(Application.dataPath);
+            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(prefs, options));
         }
 
@@ -373,7 +373,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string dataPath { get; internal set; }
+        public static string persistentDataPath { get; internal set; }
         public static void Quit() { Engine.quitRequested = true; }
     }
 

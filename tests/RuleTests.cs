@@ -153,7 +153,7 @@ public class RuleTests : System.IDisposable
         manager.companies = new[] { new StockCompany { name = "Macrohard", nameShort = "MCH", currentPrice = 70, unitsBought = 3, changeIndex = -2 } };
         string before = Snapshot(manager);
         saves.SaveGame();
-        string file = File.ReadAllText(Path.Combine(Application.dataPath, "Saves", "Save2.inc"));
+        string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "Saves", "Save2.inc"));
         Assert.DoesNotContain("Acme", System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(file)));
 
         Object.Destroy(manager.gameObject);

@@ -8,9 +8,9 @@ public class EndGame : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        if (System.IO.File.Exists(Application.dataPath + "/Saves/Save" + SaveManager.saveInstance.GetCurrentSave().ToString() + ".inc"))
+        if (System.IO.File.Exists(Application.persistentDataPath + "/Saves/Save" + SaveManager.saveInstance.GetCurrentSave().ToString() + ".inc"))
         {
-            System.IO.File.Delete(Application.dataPath + "/Saves/Save" + SaveManager.saveInstance.GetCurrentSave().ToString() + ".inc");
+            System.IO.File.Delete(Application.persistentDataPath + "/Saves/Save" + SaveManager.saveInstance.GetCurrentSave().ToString() + ".inc");
         }
         SaveManager.saveInstance.ChangeCurrentSave(0);
 

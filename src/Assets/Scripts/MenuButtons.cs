@@ -67,7 +67,7 @@ public class MenuButtons : MonoBehaviour
     {
         for (int i = 1; i <= textNew.Length; i++)
         {
-            if (System.IO.File.Exists(Application.dataPath + "/Saves/Save" + i.ToString() + ".inc"))
+            if (System.IO.File.Exists(Application.persistentDataPath + "/Saves/Save" + i.ToString() + ".inc"))
             {
 
                 textNew[i - 1].text = "Save " + i.ToString() + " - " + SaveManager.saveInstance.GetCompanyName(i);
@@ -150,9 +150,9 @@ public class MenuButtons : MonoBehaviour
         //called by the delete confirm button
         SaveManager.saveInstance.ChangeCurrentSave(0);
 
-        if (System.IO.File.Exists(Application.dataPath + "/Saves/Save"+save.ToString()+".inc"))
+        if (System.IO.File.Exists(Application.persistentDataPath + "/Saves/Save"+save.ToString()+".inc"))
         {
-            System.IO.File.Delete(Application.dataPath + "/Saves/Save" + save.ToString() + ".inc");
+            System.IO.File.Delete(Application.persistentDataPath + "/Saves/Save" + save.ToString() + ".inc");
         }
 
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);

@@ -58,16 +58,16 @@ public class SaveManager : MonoBehaviour
 
         string encryptSave = XOREncrypt(save);
         encryptSave = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(encryptSave));
-        if (!Directory.Exists(Application.dataPath + "/Saves"))
+        if (!Directory.Exists(Application.persistentDataPath + "/Saves"))
         {
-            Directory.CreateDirectory(Application.dataPath + "/Saves");
+            Directory.CreateDirectory(Application.persistentDataPath + "/Saves");
         }
 
-        File.WriteAllText(Application.dataPath + "/Saves/Save" + currentSave + ".inc", encryptSave);
+        File.WriteAllText(Application.persistentDataPath + "/Saves/Save" + currentSave + ".inc", encryptSave);
     }
     public void LoadGame()
     {
-        byte[] decryptSave = System.Convert.FromBase64String(File.ReadAllText(Application.dataPath + "/Saves/Save" + currentSave + ".inc"));
+        byte[] decryptSave = System.Convert.FromBase64String(File.ReadAllText(Application.persistentDataPath + "/Saves/Save" + currentSave + ".inc"));
         string save = System.Text.Encoding.UTF8.GetString(decryptSave);
         save = XOREncrypt(save);
         SaveData saveToLoad = JsonUtility.FromJson<SaveData>(save);
@@ -92,7 +92,7 @@ public class SaveManager : MonoBehaviour
     }
     public string GetCompanyName(int save)
     {
-        byte[] decryptSave = System.Convert.FromBase64String(File.ReadAllText(Application.dataPath + "/Saves/Save" + save + ".inc"));
+        byte[] decryptSave = System.Convert.FromBase64String(File.ReadAllText(Application.persistentDataPath + "/Saves/Save" + save + ".inc"));
         string st = System.Text.Encoding.UTF8.GetString(decryptSave);
         st = XOREncrypt(st);
         SaveData saveToLoad = JsonUtility.FromJson<SaveData>(st);
