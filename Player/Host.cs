@@ -140,14 +140,14 @@ public class Host
     }
 
     // What stops the pointer reaching an object: a CanvasGroup on it or above that blocks no raycasts,
-    // or an active raycast Image drawn after it that is not one of its parents or a control's own.
+    // or an active raycast Image drawn after it that is not one of its parents or children or a control's own.
     static GameObject Cover(GameObject o)
     {
         if (Blocker(o) is GameObject group)
             return group;
         List<GameObject> drawn = Engine.ActiveObjects().ToList();
         return drawn.Skip(drawn.IndexOf(o) + 1).FirstOrDefault(c => c.GetComponent<Image>() is Image image && image.isActiveAndEnabled && image.raycastTarget
-            && c.GetComponent<Selectable>() == null && Blocker(c) == null && !Above(c, o));
+            && c.GetComponent<Selectable>() == null && Blocker(c) == null && !Above(c, o) && !Above(o, c));
     }
 
     static bool Above(GameObject parent, GameObject o)

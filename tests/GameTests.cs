@@ -186,6 +186,11 @@ public class PauseAndEndTests : System.IDisposable
         Assert.Contains("End Day can't be clicked", play.Do("click End Day"));
         play.Do("wait 1");
         Assert.Equal((9, "scene: Game"), (play.Game.day, play.Show().Split('\n')[0]));
+
+        // An icon on the button is the button's own: the click still reaches it.
+        new GameObject("Icon").AddComponent<UnityEngine.UI.Image>().transform.SetParent(Host.Find("End Day").transform);
+        play.Do("wait 1.5");
+        Assert.Equal("", play.Do("click End Day"));
     }
 
     [Fact]
