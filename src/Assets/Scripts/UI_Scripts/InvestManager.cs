@@ -21,6 +21,8 @@ public class InvestManager : MonoBehaviour
     }
     public void ActivatePanel(int panelToActivate)
     {
+        foreach (GameObject i in panels)
+            LeanTween.cancel(i);
         DeactivatePanels();
         panels[panelToActivate].SetActive(true);
         AnimatePanel(0, panelToActivate);
