@@ -84,6 +84,8 @@ public class WorkSpaceMenu : MonoBehaviour
                     AudioManager.audioInstance.PlayButtonSound();
                 });
             }
+            else
+                buyButton.GetComponent<Button>().interactable = false;
         }
     }
     public void ActivateConfirm(int workIndex)
