@@ -134,6 +134,7 @@ public class ManageEmployeesMenu : MonoBehaviour
 
     public void ListEmployees()
     {
+        UpdateTitleText();
         foreach (RectTransform child in contentTab.GetComponent<RectTransform>())
         {
             Destroy(child.gameObject);
