@@ -27,7 +27,7 @@ public class RuleTests : System.IDisposable
     public void CalendarKeepsEachMonthsLengthAndTurnsTheYear()
     {
         GameManager manager = Manager();
-        int[] lengths = { 31, 28, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
+        int[] lengths = { 31, 29, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
         manager.day = 1; manager.month = 1; manager.year = 2008;
         for (int month = 1; month <= 12; month++)
         {
@@ -37,7 +37,7 @@ public class RuleTests : System.IDisposable
             manager.AddDay();
         }
         Assert.Equal((1, 1, 2009), (manager.day, manager.month, manager.year));
-        Assert.Equal(365, manager.daySinceSave);
+        Assert.Equal(366, manager.daySinceSave);
     }
 
     [Fact]

@@ -521,7 +521,7 @@ public class GameManager : MonoBehaviour
                     day++;
                 break;
             case 2:
-                if (day >= 28)
+                if (day >= DateTime.DaysInMonth(year, 2))
                 {
                     day = 1;
                     month++;
