@@ -43,8 +43,7 @@ public class MiniGameMath : MonoBehaviour
     public void CheckSolution(string solutionText)
     {
         int solutionTry;
-        int.TryParse(solutionText, out solutionTry);
-        if (solutionTry == solution)
+        if (int.TryParse(solutionText, out solutionTry) && solutionTry == solution)
         {
             if (miniProgress < 2)
             {
