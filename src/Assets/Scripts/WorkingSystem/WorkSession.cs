@@ -44,7 +44,7 @@ public class WorkSession : MonoBehaviour
     {
         for (int i = miniGames.Length-1; i >0; i--)
         {
-            int randomIndex = Random.Range(0, i);
+            int randomIndex = Random.Range(0, i+1);
             var temp = miniGames[randomIndex];
             miniGames[randomIndex] = miniGames[i];
             miniGames[i] = temp;
