@@ -72,7 +72,7 @@ public class StockManager : MonoBehaviour
         for (int i = companiesTopBar.Count - 1; i >= 0; i--)
         {
             StockCompany temp = companiesTopBar[i];
-            int randomIndex = Random.Range(0, i-1);
+            int randomIndex = Random.Range(0, i+1);
             companiesTopBar[i] = companiesTopBar[randomIndex];
             companiesTopBar[randomIndex] = temp;
         }
