@@ -78,9 +78,6 @@ public class GambleManager : MonoBehaviour
             .setOnComplete(() =>
             {
                 sevens[2].localRotation = Quaternion.Euler(90f, 0f, 0f);
-            })
-            .setOnComplete(() =>
-            {
                 LeanTween.alphaCanvas(animatePanel, 0f, 0.3f).setEaseOutExpo().setOnComplete(() =>
                 {
                     animatePanel.gameObject.SetActive(false);
