@@ -37,6 +37,11 @@ public class BankManager : MonoBehaviour
             depositFieldPlaceholderText.text = "! Deposit Too Small !\nMin. $1050 Fee Incl.";
             return;
         }
+        if (moneyToDeposit > 50000) {
+            depositField.text = "";
+            depositFieldPlaceholderText.text = "! Deposit Too Big !\nMax. $50k Fee Incl.";
+            return;
+        }
             GameManager.gameInstance.RemoveMoney(moneyToDeposit);
             GameManager.gameInstance.moneyDeposited += Mathf.RoundToInt(moneyToDeposit / 1.05f);
             depositField.text = "";
