@@ -119,5 +119,11 @@ public class StaffTests : System.IDisposable
         play.Do("click Open#1", "click Fire", "click FirePanel/Yes");
         Assert.Contains(loyal, play.Game.Employees);
         Assert.Equal(100, play.Game.money);
+
+        // Fires that leave the first of two pages short list the rest.
+        play.Game.money = 100000;
+        play.Game.Employees.RemoveRange(31, play.Game.Employees.Count - 31);
+        play.Do("click HireTab", "click StaffTab", "click Open#1", "click Fire", "click FirePanel/Yes", "click Open#1", "click Fire", "click FirePanel/Yes");
+        Assert.Equal(29, play.Show("Staff").Split('\n').Count(l => l.Contains("/title:")));
     }
 }

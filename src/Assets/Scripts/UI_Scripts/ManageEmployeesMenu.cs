@@ -153,7 +153,7 @@ public class ManageEmployeesMenu : MonoBehaviour
             }
             else
             {
-                for (int i = (30 * (currentPage - 1)); i < (30 * currentPage); i++)
+                for (int i = (30 * (currentPage - 1)); i < Mathf.Min(30 * currentPage, GameManager.gameInstance.Employees.Count); i++)
                 {
                     tempEmployeeList.Add(GameManager.gameInstance.Employees[i]);
                 }
