@@ -18,9 +18,9 @@ public class SetCamera : MonoBehaviour
             {
                 Screen.fullScreen = false;
             }
-            Resolution[] ts = Screen.resolutions;
+            Resolution[] resolutions = Screen.resolutions;
             int res = PlayerPrefs.GetInt("Resolution", 0);
-            Screen.SetResolution(ts[Mathf.Abs(res - ts.Length + 1)].width, ts[Mathf.Abs(res - ts.Length + 1)].height, Screen.fullScreenMode, ts[Mathf.Abs(res - ts.Length + 1)].refreshRateRatio);
+            Screen.SetResolution(resolutions[Mathf.Abs(res - resolutions.Length + 1)].width, resolutions[Mathf.Abs(res - resolutions.Length + 1)].height, Screen.fullScreenMode, resolutions[Mathf.Abs(res - resolutions.Length + 1)].refreshRateRatio);
         }
 
         //Bloom saved setting

@@ -40,11 +40,11 @@ public class SettingsMenu : MonoBehaviour
 
         //Resolution dropdown fill
         dropdown.ClearOptions();
-        Resolution[] ts = Screen.resolutions;
-        var options = new List<string>(ts.Length);
-        for (int i = ts.Length - 1; i >= 0; i--)
+        Resolution[] resolutions = Screen.resolutions;
+        var options = new List<string>(resolutions.Length);
+        for (int i = resolutions.Length - 1; i >= 0; i--)
         {
-            options.Add(ts[i].width.ToString() + "x" + ts[i].height.ToString() + " : " + Mathf.RoundToInt(System.Convert.ToInt32(ts[i].refreshRateRatio.value)).ToString());
+            options.Add(resolutions[i].width.ToString() + "x" + resolutions[i].height.ToString() + " : " + Mathf.RoundToInt(System.Convert.ToInt32(resolutions[i].refreshRateRatio.value)).ToString());
         }
         dropdown.AddOptions(options);
         dropdown.value = PlayerPrefs.GetInt("Resolution", 0);
@@ -79,9 +79,9 @@ public class SettingsMenu : MonoBehaviour
     public void ChangeResolution(int value)
     {
         //Updates the resolution setting in the player prefs and sets it
-        Resolution[] ts = Screen.resolutions;
+        Resolution[] resolutions = Screen.resolutions;
         PlayerPrefs.SetInt("Resolution", value);
-        Screen.SetResolution(ts[Mathf.Abs(value - ts.Length + 1)].width, ts[Mathf.Abs(value - ts.Length + 1)].height, Screen.fullScreenMode, ts[Mathf.Abs(value - ts.Length + 1)].refreshRateRatio);
+        Screen.SetResolution(resolutions[Mathf.Abs(value - resolutions.Length + 1)].width, resolutions[Mathf.Abs(value - resolutions.Length + 1)].height, Screen.fullScreenMode, resolutions[Mathf.Abs(value - resolutions.Length + 1)].refreshRateRatio);
     }
 
     public void ChangeMaster(float value)
