@@ -172,7 +172,7 @@ public class CryptoManager : MonoBehaviour
             if (unitsInt <= GameManager.gameInstance.coins[currentCoin].unitsBought && unitsInt > 0)
             {
                 GameManager.gameInstance.coins[currentCoin].unitsBought -= unitsInt;
-                GameManager.gameInstance.AddMoney((Mathf.RoundToInt((float)GameManager.gameInstance.coins[currentCoin].currentPrice * (float)unitsInt * 98f / 100f)));
+                GameManager.gameInstance.AddMoney((Mathf.RoundToInt((float)GameManager.gameInstance.coins[currentCoin].currentPrice * unitsInt * 98f / 100f)));
 
                 inputField.text = string.Empty;
                 SetText();
