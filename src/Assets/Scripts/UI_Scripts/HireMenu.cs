@@ -39,7 +39,7 @@ public class HireMenu : MonoBehaviour
         {
             Employee gemployee = new Employee();
 
-            gemployee.Name = firstNames[Random.Range(0, 21)] + " " + lastNames[Random.Range(0, 20)];
+            gemployee.Name = firstNames[Random.Range(0, firstNames.Length)] + " " + lastNames[Random.Range(0, lastNames.Length)];
 
             if (i < 10)
             {
